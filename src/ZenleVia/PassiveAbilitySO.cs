@@ -1,0 +1,9 @@
+namespace ZenleVia
+{
+    /// <summary>
+    /// Marker base type. AbilitiesUI uses it to route abilities into the passive slot row.
+    /// </summary>
+    public abstract class PassiveAbilitySO : AbilitySO
+    {
+    }
+}

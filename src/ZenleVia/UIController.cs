@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZenleVia
+{
+	public class UIController : MonoBehaviour
+	{
+		private void Update()
+		{
+		}
+	}
+}
