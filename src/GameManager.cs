@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
                 LerpTimeScale(true, true);
                 break;
             case GameState.Upgrade:
-                UIMenuManager.Show<UpgradeMenuUI>();
+                UIMenuManager.Show<ZenleVia.UpgradeMenuUI>();
                 LerpTimeScale(true);
                 break;
             case GameState.GameOver:

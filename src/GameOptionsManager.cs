@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using UnityEngine;
+using ZenleVia;
 
 public static class GameOptionsManager
 {

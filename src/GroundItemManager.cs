@@ -1,10 +1,11 @@
 using ZenleVia.ObjectPools;
 using System.Collections.Generic;
 using UnityEngine;
+using ZenleVia;
 
 public class GroundItemManager : NSMonoBehaviour
 {
-    private Dictionary<GameObject, Queue<Item>> itemQueues = new Dictionary<GameObject, Queue<Item>>();
+    private Dictionary<GameObject, Queue<ZenleVia.Item>> itemQueues = new Dictionary<GameObject, Queue<ZenleVia.Item>>();
 
     [Header("Drop prefabs")]
     [SerializeField] private GameObject xpDropPrefab;
@@ -46,17 +47,17 @@ public class GroundItemManager : NSMonoBehaviour
     {
         if(!itemQueues.ContainsKey(prefab))
         {
-            itemQueues.Add(prefab, new Queue<Item>());
+            itemQueues.Add(prefab, new Queue<ZenleVia.Item>());
         }
 
-        if(ObjectPoolUtilities.TrySpawnPoolable(prefab, out Item item, position, rotation))
+        if(ObjectPoolUtilities.TrySpawnPoolable(prefab, out ZenleVia.Item item, position, rotation))
         {
             item.SetupItem(resourceAmount);
             itemQueues[prefab].Enqueue(item);
         }
         else
         {
-            Item recycleItem = itemQueues[prefab].Dequeue();
+            ZenleVia.Item recycleItem = itemQueues[prefab].Dequeue();
             ObjectPoolUtilities.RespawnPoolable(recycleItem, position, rotation);
             recycleItem.SetupItem(resourceAmount);
             itemQueues[prefab].Enqueue(recycleItem);

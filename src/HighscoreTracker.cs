@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ZenleVia;
 
 public static class HighscoreTracker
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;
+using ZenleVia;
 
 public class UpgradeManager : NSMonoBehaviour
 {
@@ -14,7 +15,7 @@ public class UpgradeManager : NSMonoBehaviour
     private List<UpgradeSO> availableUpgrades;
 
     private PlayerCharacter player;
-    private UpgradeMenuUI upgradeMenu;
+    private ZenleVia.UpgradeMenuUI upgradeMenu;
     private bool MenuIsOpen => upgradeMenu.IsOpen;
 
     public static event UnityAction<UpgradeSO> UpgradeEarned;
@@ -23,7 +24,7 @@ public class UpgradeManager : NSMonoBehaviour
 
     private void OnEnable()
     {
-        upgradeMenu = UIMenuManager.GetMenu<UpgradeMenuUI>();
+        upgradeMenu = UIMenuManager.GetMenu<ZenleVia.UpgradeMenuUI>();
         upgradeMenu.UpgradeConfirmed += HandleUpgradeConfirmed;
         player = GameManager.Instance.Player;
 

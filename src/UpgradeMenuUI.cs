@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using ZenleVia;
 
 public class UpgradeMenuUI : MenuUI
 {

@@ -1,0 +1,8 @@
+public enum GameState
+{
+    MainMenu,
+    Gameplay,
+    Paused,
+    Upgrade,
+    GameOver
+}

@@ -1,0 +1,11 @@
+namespace ZenleVia
+{
+    public enum DamageType
+    {
+        StatusEffect,
+        PlayerActive,
+        PlayerPassive,
+        PlayerAttack,
+        Enemy
+    }
+}

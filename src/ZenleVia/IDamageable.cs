@@ -1,0 +1,7 @@
+namespace ZenleVia
+{
+    public interface IDamageable
+    {
+        void Damage(float damageAmount, DamageType damageType);
+    }
+}

@@ -1,0 +1,13 @@
+// Engine stand-in: the kinds of primitive that GameObject.CreatePrimitive makes.
+namespace UnityEngine
+{
+    public enum PrimitiveType
+    {
+        Sphere,
+        Capsule,
+        Cylinder,
+        Cube,
+        Plane,
+        Quad
+    }
+}

@@ -1,0 +1,35 @@
+// Engine stand-in: float math helpers, as the game's scripts call them.
+using System;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public const float PI = MathF.PI;
+        public const float Deg2Rad = MathF.PI / 180f;
+        public const float Rad2Deg = 180f / MathF.PI;
+
+        public static float Sin(float f) => MathF.Sin(f);
+        public static float Cos(float f) => MathF.Cos(f);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+        public static float Sqrt(float f) => MathF.Sqrt(f);
+        public static float Abs(float f) => MathF.Abs(f);
+        public static float Pow(float f, float p) => MathF.Pow(f, p);
+        public static float Log10(float f) => MathF.Log10(f);
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static float Round(float f) => MathF.Round(f);
+        public static int FloorToInt(float f) => (int)MathF.Floor(f);
+
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+
+        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+
+        // Equal within a small tolerance relative to the larger magnitude.
+        public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
+    }
+}
