@@ -176,6 +176,7 @@ public class GameSetup
         mainCamera.GetComponent<Camera>().orthographicSize = 10f;
 
         GameObject player = new GameObject("Player", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(PlayerCharacter)) { tag = "Player" };
+        player.GetComponent<Rigidbody2D>().mass = 5f;
         Ui.Add<PlayerHealth>(player, "healthResource", Health);
         Ui.Add<PlayerResources>(player, "resourceCollection", Resources, "basePassiveRegen", 2f, "baseRegenInterval", 1f);
         player.AddComponent<PlayerAbilities>();

@@ -27,10 +27,17 @@ public static class Program
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            string output = host.Execute(line);
-            if (output.Length > 0)
+            try
             {
-                Console.WriteLine(output);
+                string output = host.Execute(line);
+                if (output.Length > 0)
+                {
+                    Console.WriteLine(output);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine($"[exception] {e}");
             }
         }
     }

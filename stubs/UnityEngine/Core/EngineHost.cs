@@ -222,6 +222,7 @@ namespace UnityEngine
             if (mode == LoadSceneMode.Single || ActiveScene == null)
             {
                 ActiveScene = scene;
+                SceneManager.RaiseActiveChanged(oldScene, scene.handle);
             }
 
             foreach (MonoBehaviour behaviour in Live<MonoBehaviour>().Where(b => b.gameObject.Scene == scene)
@@ -230,7 +231,7 @@ namespace UnityEngine
                 behaviour.RefreshState();
             }
 
-            SceneManager.RaiseLoaded(oldScene, scene.handle, mode);
+            SceneManager.RaiseLoaded(scene.handle, mode);
         }
 
         internal static void ScheduleDestroy(Object target, float delay)

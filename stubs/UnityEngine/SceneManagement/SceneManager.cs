@@ -29,14 +29,20 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        internal static void RaiseLoaded(Scene oldScene, Scene newScene, LoadSceneMode mode)
-        {
-            if (mode == LoadSceneMode.Single)
-            {
-                activeSceneChanged?.Invoke(oldScene, newScene);
-            }
+        internal static void RaiseActiveChanged(Scene oldScene, Scene newScene) => Raise(() => activeSceneChanged?.Invoke(oldScene, newScene));
 
-            sceneLoaded?.Invoke(newScene, mode);
+        internal static void RaiseLoaded(Scene scene, LoadSceneMode mode) => Raise(() => sceneLoaded?.Invoke(scene, mode));
+
+        private static void Raise(System.Action raise)
+        {
+            try
+            {
+                raise();
+            }
+            catch (System.Exception e)
+            {
+                EngineHost.ReportException(e);
+            }
         }
 
         internal static void ResetState()
