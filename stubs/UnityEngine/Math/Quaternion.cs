@@ -27,31 +27,6 @@ namespace UnityEngine
             return AxisAngle(1, y) * AxisAngle(0, x) * AxisAngle(2, z);
         }
 
-        // The inverse of Euler, each angle in [0, 360).
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float m12 = 2f * (y * z - x * w);
-                float ex;
-                float ey;
-                float ez;
-                if (MathF.Abs(m12) < 0.99999f)
-                {
-                    ex = MathF.Asin(-m12);
-                    ey = MathF.Atan2(2f * (x * z + y * w), 1f - 2f * (x * x + y * y));
-                    ez = MathF.Atan2(2f * (x * y + z * w), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    ex = m12 < 0f ? MathF.PI / 2f : -MathF.PI / 2f;
-                    ey = MathF.Atan2(-2f * (x * z - y * w), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-        }
-
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -128,12 +103,6 @@ namespace UnityEngine
             float half = degrees * Mathf.Deg2Rad / 2f;
             float s = MathF.Sin(half);
             return new Quaternion(axis == 0 ? s : 0f, axis == 1 ? s : 0f, axis == 2 ? s : 0f, MathF.Cos(half));
-        }
-
-        private static float Wrap(float degrees)
-        {
-            float d = degrees % 360f;
-            return d < 0f ? d + 360f : d + 0f;
         }
     }
 }
