@@ -10,7 +10,6 @@ namespace UnityEngine.InputSystem
 
         private object value;
         private bool pressed;
-        private bool pressedThisFrame;
         private bool releasedThisFrame;
 
         internal InputAction(InputActionMap map, string name, InputActionType type)
@@ -40,11 +39,6 @@ namespace UnityEngine.InputSystem
             return enabled && pressed;
         }
 
-        public bool WasPressedThisFrame()
-        {
-            return enabled && pressedThisFrame;
-        }
-
         public bool WasReleasedThisFrame()
         {
             return enabled && releasedThisFrame;
@@ -55,7 +49,6 @@ namespace UnityEngine.InputSystem
         {
             this.value = value;
             bool now = value != null && !value.Equals(Activator.CreateInstance(value.GetType()));
-            pressedThisFrame |= now && !pressed;
             releasedThisFrame |= !now && pressed;
             pressed = now;
         }
@@ -70,7 +63,6 @@ namespace UnityEngine.InputSystem
         {
             foreach (InputAction action in all)
             {
-                action.pressedThisFrame = false;
                 action.releasedThisFrame = false;
             }
         }

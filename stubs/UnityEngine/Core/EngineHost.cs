@@ -288,8 +288,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + delay, repeatRate = repeatRate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target) => invokes.RemoveAll(i => i.target == target);
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.Where(i => i.time <= Time.time).ToList())

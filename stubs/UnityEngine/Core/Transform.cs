@@ -114,8 +114,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null)

@@ -18,8 +18,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
 
-        public bool IsValid() => name != null;
-
         public GameObject[] GetRootGameObjects()
         {
             SceneRecord owner = record;
