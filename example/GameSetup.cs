@@ -88,7 +88,9 @@ public class GameSetup
         AllUpgrades = Asset<UpgradeCollectionSO>("AllUpgrades", "abilityUpgrades", new[] { burstUpgrade, dashUpgrade, longDashUpgrade, waveUpgrade, orbitUpgrade, magnetUpgrade }, "statUpgrades", stats);
 
         GameObject grunt = Enemy<CircularEnemyMovement>("Grunt", 30f, 3f);
-        GameObject hopper = Enemy<ImpulseEnemyMovement>("Hopper", 40f, 2f);
+        GameObject hopper = Enemy<ImpulseEnemyMovement>("Hopper", 40f, 4f);
+        hopper.GetComponent<Rigidbody2D>().drag = 2f;
+        SerializedData.Set(hopper.GetComponent<ImpulseEnemyMovement>(), "randomMoveStrength", 1.5f);
         GameObject swayer = Enemy<SwayEnemyMovement>("Swayer", 30f, 3f);
         GameObject villager = EngineHost.NewPrefab("Villager", typeof(Rigidbody2D), typeof(CircleCollider2D));
         Ui.Add<VillagerCharacter>(villager, "shouldDespawn", false, "contactDamage", 0f, "baseXp", 60f);
@@ -228,7 +230,7 @@ public class GameSetup
         GameObject gameOver = Ui.Menu<GameOverMenuUI>("GameOverMenu", hud, out Transform gameOverPanel);
         gameOverPanel.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
         Ui.Text("Title", gameOverPanel, "Game Over");
-        SerializedData.Set(gameOver.GetComponent<GameOverMenuUI>(), "mainMenuButton", Ui.Button("GameOverMainMenu", gameOverPanel, "Main Menu"), "menuCanvasGroup", gameOverPanel.GetComponent<CanvasGroup>());
+        SerializedData.Set(gameOver.GetComponent<GameOverMenuUI>(), "menuFadeDelay", 0.25f, "mainMenuButton", Ui.Button("GameOverMainMenu", gameOverPanel, "Main Menu"), "menuCanvasGroup", gameOverPanel.GetComponent<CanvasGroup>());
         Ui.Add<UIMenuManager>(new GameObject("UIMenuManager"), "menus", new MenuUI[] { pause.GetComponent<MenuUI>(), upgrade.GetComponent<MenuUI>(), gameOver.GetComponent<MenuUI>() });
 
         GameObject managers = new GameObject("Managers", typeof(GameTicker), typeof(UnityMessageForwarder));

@@ -65,6 +65,7 @@ public static class Ui
     {
         GameObject menu = Node(name, parent, typeof(Image));
         panel = Node("Panel", menu.transform).transform;
+        panel.gameObject.SetActive(false);
         menu.AddComponent<T>();
         SerializedData.Set(menu.GetComponent<T>(), "menuParent", panel.gameObject, "closedPos", new Vector2(0, -1000));
         return menu;

@@ -8,6 +8,8 @@ namespace UnityEngine
 
         public Vector2 velocity { get; set; }
 
+        [field: SerializeField] public float drag { get; set; }
+
         public float mass
         {
             get => bodyMass;
@@ -28,7 +30,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            velocity += force / mass * dt;
+            velocity = (velocity + force / mass * dt) / (1f + drag * dt);
             force = Vector2.zero;
             transform.position += (Vector3)(velocity * dt);
         }
