@@ -86,7 +86,8 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             float frameDelta = Time.deltaTime;
 
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.enableCalled && !b.started))
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour behaviour in behaviours.Where(b => b.enableCalled && !b.started))
             {
                 behaviour.started = true;
                 behaviour.CallMessage("Start", null);
@@ -97,15 +98,15 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Send("FixedUpdate");
+                Send(behaviours, "FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }
 
             Time.deltaTime = frameDelta;
-            Send("Update");
+            Send(behaviours, "Update");
             RunInvokes();
             context.Pump();
-            Send("LateUpdate");
+            Send(behaviours, "LateUpdate");
             RunLoads();
             Input.EndFrame();
             InputAction.EndFrameAll();
@@ -155,9 +156,9 @@ namespace UnityEngine
             return Live<MonoBehaviour>().OrderBy(b => b.ExecutionOrder).ThenBy(b => b.creationIndex).ToList();
         }
 
-        private static void Send(string message)
+        private static void Send(List<MonoBehaviour> behaviours, string message)
         {
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (behaviour.enableCalled && behaviour.started && !behaviour.destroyed)
                 {
@@ -225,8 +226,7 @@ namespace UnityEngine
                 SceneManager.RaiseActiveChanged(oldScene, scene.handle);
             }
 
-            foreach (MonoBehaviour behaviour in Live<MonoBehaviour>().Where(b => b.gameObject.Scene == scene)
-                .OrderBy(b => b.ExecutionOrder).ThenBy(b => b.creationIndex).ToList())
+            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.gameObject.Scene == scene))
             {
                 behaviour.RefreshState();
             }

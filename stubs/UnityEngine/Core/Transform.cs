@@ -68,11 +68,6 @@ namespace UnityEngine
                 rotation = worldRotation;
             }
 
-            if (newParent == null && gameObject.ownScene == null)
-            {
-                gameObject.ownScene = EngineHost.SceneForNewObject;
-            }
-
             if (!EngineHost.Building && (wasLive || gameObject.IsLive))
             {
                 EngineHost.RefreshTree(gameObject);
