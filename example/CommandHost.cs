@@ -136,7 +136,8 @@ public class CommandHost
         }
     }
 
-    private static IEnumerable<GameObject> Roots()
+    /// <summary>The root objects of the shown scene and of the DontDestroyOnLoad scene.</summary>
+    public static IEnumerable<GameObject> Roots()
     {
         IEnumerable<GameObject> roots = SceneManager.GetActiveScene().GetRootGameObjects();
         return GameManager.Instance == null ? roots : GameManager.Instance.gameObject.scene.GetRootGameObjects().Concat(roots);

@@ -107,13 +107,7 @@ public abstract class GameTest : IDisposable
     protected static GameObject Find(string path)
     {
         string[] parts = path.Split('/', 2);
-        IEnumerable<GameObject> roots = SceneManager.GetActiveScene().GetRootGameObjects();
-        if (GameManager.Instance != null)
-        {
-            roots = roots.Concat(GameManager.Instance.gameObject.scene.GetRootGameObjects());
-        }
-
-        Transform root = roots.First(r => r.name == parts[0]).transform;
+        Transform root = CommandHost.Roots().First(r => r.name == parts[0]).transform;
         return (parts.Length == 1 ? root : root.Find(parts[1]))?.gameObject;
     }
 
