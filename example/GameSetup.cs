@@ -179,6 +179,7 @@ public class GameSetup
 
         GameObject player = new GameObject("Player", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(PlayerCharacter)) { tag = "Player" };
         player.GetComponent<Rigidbody2D>().mass = 5f;
+        Ui.Add<CameraFollow>(mainCamera, "target", player.transform);
         Ui.Add<PlayerHealth>(player, "healthResource", Health);
         Ui.Add<PlayerResources>(player, "resourceCollection", Resources, "basePassiveRegen", 2f, "baseRegenInterval", 1f);
         player.AddComponent<PlayerAbilities>();

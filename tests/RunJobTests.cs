@@ -26,6 +26,7 @@ public class RunJobTests : GameTest
         Do("release D");
 
         Assert.Equal(2.5f, Player.transform.position.x, 2);
+        Assert.Equal(Player.transform.position + new Vector3(0f, 0f, -10f), Camera.main.transform.position);
         Do("hold A");
         Frames(2);
         Assert.True(Find("Player/Sprite").GetComponent<SpriteRenderer>().flipX);
