@@ -90,7 +90,6 @@ public class GameSetup
         GameObject grunt = Enemy<CircularEnemyMovement>("Grunt", 30f, 3f);
         GameObject hopper = Enemy<ImpulseEnemyMovement>("Hopper", 40f, 4f);
         hopper.GetComponent<Rigidbody2D>().drag = 2f;
-        SerializedData.Set(hopper.GetComponent<ImpulseEnemyMovement>(), "randomMoveStrength", 1.5f);
         GameObject swayer = Enemy<SwayEnemyMovement>("Swayer", 30f, 3f);
         GameObject villager = EngineHost.NewPrefab("Villager", typeof(Rigidbody2D), typeof(CircleCollider2D));
         Ui.Add<VillagerCharacter>(villager, "shouldDespawn", false, "contactDamage", 0f, "baseXp", 60f);

@@ -121,16 +121,19 @@ public class AudioManager : NSMonoBehaviour
     {
         UnityEngine.SceneManagement.SceneManager.activeSceneChanged += HandleActiveSceneChanged;
 
-        GameOptionsManager.OnFloatOptionChanged += (key, val) =>
-        {
-            if (key == "MainVolume" || key == "MusicVolume" || key == "SfxVolume")
-                UpdateVolume(key, val);
-        };
+        GameOptionsManager.OnFloatOptionChanged += HandleFloatOptionChanged;
     }
 
     private void OnDisable()
     {
         UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= HandleActiveSceneChanged;
+        GameOptionsManager.OnFloatOptionChanged -= HandleFloatOptionChanged;
+    }
+
+    void HandleFloatOptionChanged(string key, float val)
+    {
+        if (key == "MainVolume" || key == "MusicVolume" || key == "SfxVolume")
+            UpdateVolume(key, val);
     }
 
     void UpdateVolume(string key, float val)

@@ -33,12 +33,11 @@ public class InterpolationUtilities
         bool unscaled = false, int?  cancellationTimeInMS = null, CancellationToken useTokenCancel = default)
     {
         CancellationToken cToken = new CancellationToken();
+        using CancellationTokenSource cTokenSource = new CancellationTokenSource();
         if(cancellationTimeInMS != null)
         {
-            CancellationTokenSource cTokenSource = new CancellationTokenSource();
             cTokenSource.CancelAfter((int)cancellationTimeInMS);
             cToken = cTokenSource.Token;
-            cTokenSource.Dispose();
         }
 
         if (useTokenCancel != default)

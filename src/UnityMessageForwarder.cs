@@ -35,11 +35,13 @@ public class UnityMessageForwarder : MonoBehaviour
 
     private void Start()
     {
-        SceneManager.activeSceneChanged += (_, _) =>
-        {
-            OnUpdate.RemoveAllListeners();
-            OnFixedUpdate.RemoveAllListeners();
-        };
+        SceneManager.activeSceneChanged += HandleActiveSceneChanged;
+    }
+
+    private void HandleActiveSceneChanged(Scene oldScene, Scene newScene)
+    {
+        OnUpdate.RemoveAllListeners();
+        OnFixedUpdate.RemoveAllListeners();
     }
 
     private void Update()
@@ -54,6 +56,7 @@ public class UnityMessageForwarder : MonoBehaviour
 
     private void OnDestroy()
     {
+        SceneManager.activeSceneChanged -= HandleActiveSceneChanged;
         OnUpdate.RemoveAllListeners();
         OnFixedUpdate.RemoveAllListeners();
     }

@@ -65,6 +65,11 @@ public class UpgradeManager : NSMonoBehaviour
         List<UpgradeSO> upgrades = new List<UpgradeSO>();
 
         List<UpgradeSO> upgradesWithinLevel = availableUpgrades.Where(upgrade => upgrade.MinLevel <= newLevel && IsPrerequisiteEarned(upgrade)).ToList();
+        if (upgradesWithinLevel.Count == 0)
+        {
+            return;
+        }
+
         upgradesWithinLevel = upgradesWithinLevel.OrderBy(_ => Random.value).Take(maxUpgradeCount).ToList();
 
         upgrades.AddRange(upgradesWithinLevel);

@@ -133,6 +133,15 @@ public class LibraryTests : GameTest
         cancel.Cancel();
         RunFrames(cancelled);
         Assert.True(cancelled.IsCanceled);
+
+        Task timedOut = InterpolationUtilities.LerpFloatAsync(2, 4, 100f, _ => { }, 1);
+        for (int i = 0; i < 100 && !timedOut.IsCompleted; i++)
+        {
+            Thread.Sleep(10);
+            EngineHost.Frame(0.125f);
+        }
+
+        Assert.True(timedOut.IsCanceled);
     }
 
     [Fact]

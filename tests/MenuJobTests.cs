@@ -49,7 +49,10 @@ public class MenuJobTests : GameTest
     {
         File.WriteAllText(Path.Combine(Folder, "highscores.json"), "{ \"HighScores\": { \"Player Level\": 4, \"Enemies Killed\": 25 } }");
         Start();
+        Do("button Settings");
+        UIMenuManager.Hide<UpgradesListMenuUI>();
         Do("button Highscores");
+        Assert.False(UIMenuManager.GetMenu<SettingsMenuUI>().IsOpen);
 
         Transform content = Find("MainMenu/HighscoresMenu/Panel/Content").transform;
         Assert.Equal(new[] { "Player Level: 4", "Enemies Killed: 25" }, content.Cast<Transform>().Select(p => $"{p.Find("Title").GetComponent<TMP_Text>().text}: {p.Find("Score").GetComponent<TMP_Text>().text}"));

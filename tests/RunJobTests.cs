@@ -67,12 +67,18 @@ public class RunJobTests : GameTest
         Frames(3);
         Assert.Equal(15f, grunt.CurrentHealth);
         Until(() => !trigger.enabled, 60);
+        Do("mouse 1200 540");
+        Frames(1);
+        Assert.Equal(1f, Player.transform.forward.x, 2);
     }
 
     [Fact]
     public void Job09_AbilityKeyHoldsIndicatorAndReleaseUsesAbilityIfPaid()
     {
         StartRun();
+        GameObject slots = Find("HUD/ActiveAbilities");
+        slots.SetActive(false);
+        slots.SetActive(true);
         EnemyHealth hopper = Spawn<EnemyCharacter>("Enemies", "Hopper", Cursor + Vector2.right).GetComponent<EnemyHealth>();
         ActiveAbilitySO burst = PlayerInventoryManager.GetAbilityCollection().ActiveAbilities[0];
         Do("mouse 1200 540", "hold Alpha1");
@@ -110,6 +116,12 @@ public class RunJobTests : GameTest
 
         Until(() => hopper.CurrentHealth <= 25f && Player.CurrentXp == 10f, 150);
         Assert.Equal(2, Find("HUD/PassiveAbilities").transform.childCount);
+
+        PlayerInventoryManager.GetAbilityCollection().ReplaceAbility<PassiveAbilitySO>(Ability("Magnet"), null);
+        XPItem orb = Spawn<XPItem>("Items", "XP", Player.transform.position + new Vector3(-3, 0));
+        Vector3 dropped = orb.transform.position;
+        Frames(10);
+        Assert.Equal(dropped, orb.transform.position);
     }
 
     [Fact]
@@ -173,6 +185,8 @@ public class RunJobTests : GameTest
     public void Job14_LevelUpOffersThreeUpgradesAndAppliesTheConfirmedOne()
     {
         StartRun();
+        new GameObject("PlayerInventoryManager", typeof(PlayerInventoryManager));
+        Frames(1);
         Player.AddXp(100);
         Frames(1);
 
@@ -190,6 +204,15 @@ public class RunJobTests : GameTest
         Assert.True(chosen is AbilityUpgradeSO ability
             ? owned.ActiveAbilities.Concat<AbilitySO>(owned.PassiveAbilities).Contains(ability.Ability)
             : PlayerStatUpgrades.GetStatMultiplier(((StatUpgradeSO)chosen).StatModifiers.Keys.Single()) != 1f);
+
+        foreach (UpgradeSO upgrade in Setup.AllUpgrades.Upgrades)
+        {
+            upgrade.SetMinLevel(99);
+        }
+
+        Player.AddXp(Player.XpCap);
+        Frames(1);
+        Assert.Equal(GameState.Gameplay, GameManager.CurrentGameState);
     }
 
     [Theory]
@@ -200,6 +223,9 @@ public class RunJobTests : GameTest
         Start();
         Do("button Settings", "toggle ResourcePercentages " + (percentages ? "on" : "off"));
         Play();
+        GameObject bars = Find("HUD/Resources");
+        bars.SetActive(false);
+        bars.SetActive(true);
         Do("mouse 1200 540", "press Alpha1");
         Assert.Equal(80f, Setup.Mana.CurrentValue);
 
@@ -236,6 +262,12 @@ public class RunJobTests : GameTest
     public void Job17_EnemiesHurtThePlayerUntilTheGameOverMenuFadesIn()
     {
         StartRun();
+        QuitRun();
+        Frames(2);
+        Play();
+        Frames(70);
+        int gameOvers = 0;
+        GameManager.Instance.OnGameOver += () => gameOvers++;
         for (int hits = 0; GameManager.CurrentGameState != GameState.GameOver; hits++)
         {
             Assert.True(hits < 12, "the player does not die");
@@ -246,6 +278,7 @@ public class RunJobTests : GameTest
         }
 
         Assert.False(Player.GetComponent<PlayerHealth>().IsAlive);
+        Assert.Equal(1, gameOvers);
         CanvasGroup fade = Find("HUD/GameOverMenu/Panel").GetComponent<CanvasGroup>();
         Until(() => fade.alpha == 1f, 120);
         Do("button GameOverMainMenu");

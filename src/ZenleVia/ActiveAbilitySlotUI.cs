@@ -30,9 +30,22 @@ namespace ZenleVia
                 return;
 
             // Slides the icon in from 30 units above to its resting place over 0.5 seconds.
-            InterpolationUtilities.LerpVector3Async(new Vector3(0, 30), Vector3.zero, 0.5f, (lerpedVector) => { abilityIcon.transform.localPosition = lerpedVector; }, InterpolationUtilities.EasingMethods.EaseInOutBack, CancellationToken.None);
+            InterpolationUtilities.LerpVector3Async(new Vector3(0, 30), Vector3.zero, 0.5f, (lerpedVector) => { abilityIcon.transform.localPosition = lerpedVector; }, InterpolationUtilities.EasingMethods.EaseInOutBack, cancellationToken);
 
-            // These subscriptions are undone in OnDisable.
+            // These subscriptions are undone in OnDisable and made again in OnEnable, which also
+            // makes them for a slot that is set up while inactive.
+            if (!isActiveAndEnabled)
+                return;
+
+            Ability.CooldownStarted += HandleAbilityCooldownStarted;
+            Ability.Resource.OnValueChanged += HandleResourceValueChanged;
+        }
+
+        private void OnEnable()
+        {
+            if (ability == null)
+                return;
+
             Ability.CooldownStarted += HandleAbilityCooldownStarted;
             Ability.Resource.OnValueChanged += HandleResourceValueChanged;
         }

@@ -34,7 +34,7 @@ namespace ZenleVia
 
         public void AddStatusEffect(StatusEffect effect)
         {
-            if (!characterHealth.IsAlive)
+            if (characterHealth != null && !characterHealth.IsAlive)
             {
                 RemoveStatusEffect(effect);
                 return;

@@ -45,7 +45,7 @@ namespace ZenleVia
             Vector2 movement = CalculateMovementVector();
 
             float randomAngle = Random.Range(-randomMoveAngle, randomMoveAngle);
-            float randomAngleRad = Mathf.Deg2Rad * randomAngle;
+            float randomAngleRad = Mathf.Deg2Rad * randomAngle + Mathf.Atan2(movement.y, movement.x);
             Vector2 randomVector = new Vector2(Mathf.Cos(randomAngleRad), Mathf.Sin(randomAngleRad));
             movement += randomVector * randomMoveStrength;
 

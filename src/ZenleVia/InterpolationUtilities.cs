@@ -20,8 +20,8 @@ namespace ZenleVia
             lerpDuration = Mathf.Abs(lerpDuration); // Make sure to prevent negative values
 
             // A zero duration would make elapsed / lerpDuration divide by zero, so the end value
-            // is sent once instead.
-            if (lerpDuration == 0)
+            // is sent once instead, unless cancellation is already requested.
+            if (lerpDuration == 0 && !cancellationToken.IsCancellationRequested)
             {
                 onUpdate?.Invoke(endValue);
                 return;

@@ -19,6 +19,13 @@ namespace ZenleVia
             UnityMessageForwarder.OnUpdate.AddListener(Update);
         }
 
+        public override void OnEnd()
+        {
+            base.OnEnd();
+
+            UnityMessageForwarder.OnUpdate.RemoveListener(Update);
+        }
+
         private void Update()
         {
             Collider2D[] colliders = Physics2D.OverlapCircleAll(player.transform.position, magnetRadius);

@@ -55,7 +55,7 @@ namespace ZenleVia
                 Destroy(orbiter);
             }
 
-            tempOrbiters.Clear();
+            orbiters.Clear();
             lineRenderers.Clear();
         }
 

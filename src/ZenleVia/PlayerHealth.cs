@@ -21,6 +21,11 @@ namespace ZenleVia
             healthResource.OnValueChanged += HandleValueChanged;
         }
 
+        private void OnDisable()
+        {
+            healthResource.OnValueChanged -= HandleValueChanged;
+        }
+
         private void HandleValueChanged(float oldValue, float newValue)
         {
             SetHealth(newValue);

@@ -38,7 +38,8 @@ namespace ZenleVia
             foreach (AbilitySO ability in abilities)
                 ReplaceAbility(ability, null);
 
-            Instance = null;
+            if (Instance == this)
+                Instance = null;
             UpgradeManager.UpgradeEarned -= HandleUpgradeEarned;
         }
 

@@ -35,6 +35,12 @@ namespace ZenleVia
 		{
 			// Lerps started by this bar stop when the object is destroyed.
 			cancellationToken = destroyCancellationToken;
+
+			// A bar shown again takes back the subscription that OnDisable removed.
+			if (resource != null)
+			{
+				resource.OnValueChanged += UpdateResourceBar;
+			}
 		}
 
 		protected virtual void OnDisable()
@@ -58,9 +64,12 @@ namespace ZenleVia
 				SetColor(resource.Color, fillColorGhost);
 				SetIcon(resource.Icon);
 
-				// The subscription is made here, not in OnEnable. OnDisable removes it for
-				// whichever resource is held at that time.
-				resource.OnValueChanged += UpdateResourceBar;
+				// An inactive bar subscribes in OnEnable instead. OnDisable removes the
+				// subscription for whichever resource is held at that time.
+				if (isActiveAndEnabled)
+				{
+					resource.OnValueChanged += UpdateResourceBar;
+				}
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace ZenleVia
             foreach (KeyValuePair<DescriptionKeys, float> kvp in statModifiers)
             {
                 if (DescriptionModifiers.ContainsKey(kvp.Key.key))
-                    break;
+                    continue;
 
                 // For -0.1 this produces "Speed: - 10%", stored under placeholder text such as
                 // "[SPD]".

@@ -89,13 +89,16 @@ namespace ZenleVia
 		private static void Hide(MenuUI menu)
 		{
 			// Child 0 is taken as the menu's panel, and only an active panel is animated closed.
-			// currentMenu is cleared even when this menu was not the current one.
+			// currentMenu is cleared only when this menu is the current one.
 			if (menu.transform.GetChild(0).gameObject.activeSelf)
 			{
 				menu.Hide();
 			}
 
-			_instance.currentMenu = null;
+			if (_instance.currentMenu == menu)
+			{
+				_instance.currentMenu = null;
+			}
 		}
 
 		public static void ShowLast()

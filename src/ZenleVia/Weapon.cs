@@ -30,7 +30,7 @@ namespace ZenleVia
         private async void Update()
         {
             Vector3 mousePosition = Input.mousePosition;
-            mousePosition.z = -(transform.position.x - Camera.main.transform.position.x);
+            mousePosition.z = transform.position.z - Camera.main.transform.position.z;
 
             // Convert the mouse position to world space
             Vector3 worldMousePosition = Camera.main.ScreenToWorldPoint(mousePosition);

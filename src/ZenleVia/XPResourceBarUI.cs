@@ -33,6 +33,11 @@ namespace ZenleVia
             PlayerCharacter.GainedXp += this.UpdateResourceBar;
         }
 
+        private void OnDestroy()
+        {
+            PlayerCharacter.GainedXp -= this.UpdateResourceBar;
+        }
+
         protected override async void SetResourceValue(float newValue)
         {
             // The cap is read again on every update so the fill is computed against the current
@@ -47,7 +52,7 @@ namespace ZenleVia
             // This text animation is not awaited, so it runs alongside the fill animation.
             InterpolationUtilities.LerpFloatAsync(oldValue, this.resourceValueCurrent, this.barLerpSpeed, (lerpedValue) =>
             {
-                this.resourceBarText.text = $"Level: {player.Level} | XP: {player.CurrentXp} / {Mathf.Round(player.XpCap)}";
+                this.resourceBarText.text = $"Level: {player.Level} | XP: {Mathf.Round(lerpedValue)} / {Mathf.Round(player.XpCap)}";
             }, cancellationToken);
 
             await InterpolationUtilities.LerpFloatAsync(oldFill, newFill, this.barLerpSpeed, (value) =>
