@@ -179,7 +179,7 @@ public class AudioManager : NSMonoBehaviour
 
     public void PlayAtPosition(string name, Vector3 position, float pitch = 0f)
     {
-        Sound sound = Array.Find(sounds, sounds => sounds.name == name);
+        Sound sound = Array.Find(sounds, sound => sound.name == name);
         PlayAtPosition(sound, position, pitch);
     }
 
@@ -226,10 +226,10 @@ public class AudioManager : NSMonoBehaviour
             return;
         }
 
-        soundPack.PlayAnyAtPostion(position, pitch);
+        soundPack.PlayAnyAtPosition(position, pitch);
     }
 
-    #region things
+    #region Sound packs
     [Serializable]
     public class SoundPack
     {
@@ -241,7 +241,7 @@ public class AudioManager : NSMonoBehaviour
             sounds[UnityEngine.Random.Range(0, sounds.Length)].Play();
         }
 
-        public void PlayAnyAtPostion(Vector3 position, float pitch = 0f)
+        public void PlayAnyAtPosition(Vector3 position, float pitch = 0f)
         {
             Sound s = sounds[UnityEngine.Random.Range(0, sounds.Length)];
             Instance.PlayAtPosition(s, position, pitch);

@@ -61,12 +61,12 @@ public class GameManager : MonoBehaviour
 
     private void OnEnable()
     {
-        SceneManager.sceneLoaded += HandleActiveSceneChanged;
+        SceneManager.sceneLoaded += HandleSceneLoaded;
     }
 
     private void OnDisable()
     {
-        SceneManager.sceneLoaded -= HandleActiveSceneChanged;
+        SceneManager.sceneLoaded -= HandleSceneLoaded;
     }
 
     private void Update()
@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour
         }
     }
     
-    private void HandleActiveSceneChanged(Scene newScene, LoadSceneMode loadSceneMode)
+    private void HandleSceneLoaded(Scene newScene, LoadSceneMode loadSceneMode)
     {
         if (newScene.buildIndex == 1)
         {

@@ -6,7 +6,7 @@ using ZenleVia;
 
 public static class GameOptionsManager
 {
-    private const string PATH = "/options" + ".json";
+    private const string PATH = "/options.json";
     private static string FilePath => Application.persistentDataPath + PATH;
 
     private static GameOptions gameOptions = new GameOptions();

@@ -70,10 +70,10 @@ namespace ZenleVia
                     RemoveAbilitySlot(removeSlot);
             }
 
-            foreach (PassiveAbilitySO remvoeSlot in passiveAbilitySlots.Keys.ToList())
+            foreach (PassiveAbilitySO removeSlot in passiveAbilitySlots.Keys.ToList())
             {
-                if (!abilityCollection.PassiveAbilities.Contains(remvoeSlot))
-                    RemoveAbilitySlot(remvoeSlot);
+                if (!abilityCollection.PassiveAbilities.Contains(removeSlot))
+                    RemoveAbilitySlot(removeSlot);
             }
 
             // Each new slot is placed at its ability's index in the collection, so the slot row

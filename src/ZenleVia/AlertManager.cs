@@ -76,8 +76,8 @@ namespace ZenleVia
 		private void AddAlert(Alert alert)
 		{
 			var alertObj = Instantiate(alertPrefab, transform).transform as RectTransform;
-			// Alert type value 0 gets alertSprite; every other type gets exclamationSprite.
-			alertObj.GetComponentInChildren<Image>().sprite = (int)alert.type == 0 ? alertSprite : exclamationSprite;
+			// The Alert type gets alertSprite; every other type gets exclamationSprite.
+			alertObj.GetComponentInChildren<Image>().sprite = alert.type == AlertType.Alert ? alertSprite : exclamationSprite;
 
 			// Dictionary.Add throws if the same alert is raised twice.
 			alertObjects.Add(alert, alertObj);

@@ -18,8 +18,7 @@ namespace ZenleVia
         {
             if (characterHealth != null)
             {
-                float formattedDamage = damageAmount;
-                characterHealth.Damage(formattedDamage, DamageType.StatusEffect);
+                characterHealth.Damage(damageAmount, DamageType.StatusEffect);
             }
         }
 
@@ -27,8 +26,7 @@ namespace ZenleVia
         {
             if (characterHealth != null)
             {
-                float formattedHeal = healAmount;
-                characterHealth.Heal(formattedHeal);
+                characterHealth.Heal(healAmount);
             }
         }
 

@@ -43,7 +43,7 @@ namespace ZenleVia
         }
 
 
-        protected virtual void HandleCharacterSpawned(ObjectPools.IPoolable a)
+        protected virtual void HandleCharacterSpawned(ObjectPools.IPoolable poolable)
         {
             Target = GetPlayerTransform();
             ResetMovement();

@@ -25,7 +25,7 @@ namespace ZenleVia
 
         }
 
-        private void HandleReturnedToPool(IPoolable a)
+        private void HandleReturnedToPool(IPoolable poolable)
         {
             foreach (StatusEffect statusEffect in new List<StatusEffect>(statusEffects))
             {

@@ -6,8 +6,8 @@ namespace ZenleVia
     {
         public static float GetSecondsFromTicks(int ticks)
         {
-            // Assumes 30 ticks per second, so 90 ticks is 3 seconds.
-            return ticks / 30f;
+            // GameTicker runs 30 ticks per second, so 90 ticks is 3 seconds.
+            return (float)ticks / GameTicker.TICKS_PER_SECOND;
         }
 
         public static float GetMinutesFromTicks(int ticks)

@@ -25,7 +25,7 @@ namespace ZenleVia
         {
             if (movementBehaviour != MovementBehaviour.Continuous)
             {
-                return; ;
+                return;
             }
 
             if (elapsedTime < moveTimer + moveOffset)

@@ -18,7 +18,7 @@ namespace ZenleVia
         {
             xpAmount = Mathf.Abs(xpAmount);
 
-            var currentXp = CurrentXp;
+            var previousXp = CurrentXp;
             CurrentXp = Mathf.Min(xpAmount + CurrentXp, XpCap);
 
             if (CurrentXp >= XpCap)
@@ -26,7 +26,7 @@ namespace ZenleVia
                 XpMaxed();
             }
 
-            GainedXp?.Invoke(currentXp, CurrentXp);
+            GainedXp?.Invoke(previousXp, CurrentXp);
         }
 
         private void XpMaxed()

@@ -97,12 +97,12 @@ namespace ZenleVia
 				if(GameOptionsManager.GetBoolOption("ResourcePercentages"))
 				{
 					// Example: 37 of 80 shows 46%.
-					text = string.Format("{0}: {1}%", resource.Name, Mathf.Round((float)lerpedValue / resource.MaxValue * 100));
+					text = string.Format("{0}: {1}%", resource.Name, Mathf.Round(lerpedValue / resource.MaxValue * 100));
 				}
 				else
 				{
 					// Both values are floored, e.g. 37.9 of 80 shows "37 / 80".
-					text = string.Format("{0}: {1} / {2}", resource.Name, Mathf.FloorToInt((float)lerpedValue), Mathf.FloorToInt(resource.MaxValue));
+					text = string.Format("{0}: {1} / {2}", resource.Name, Mathf.FloorToInt(lerpedValue), Mathf.FloorToInt(resource.MaxValue));
 				}
 
 				resourceBarText.text = text;
