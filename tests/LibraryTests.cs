@@ -9,7 +9,7 @@ using ZenleVia;
 using Easing = ZenleVia.InterpolationUtilities.EasingMethods;
 using Lerp = ZenleVia.InterpolationUtilities;
 
-/// <summary>Job 21: library parts that no game code calls, checked against their stated behaviour.</summary>
+/// <summary>Library parts that no game code calls, checked against their stated behaviour.</summary>
 public class LibraryTests : GameTest
 {
     [Fact]

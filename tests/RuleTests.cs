@@ -7,7 +7,7 @@ using Xunit;
 using ZenleVia;
 using ZenleVia.ObjectPools;
 
-/// <summary>The rules, branches and error paths that the jobs rest on, played in the example's scenes.</summary>
+/// <summary>The rules, branches and error paths that the game rests on, played in the example's scenes.</summary>
 public class RuleTests : GameTest
 {
     [Fact]
